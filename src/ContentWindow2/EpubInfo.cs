@@ -1,0 +1,11 @@
+using ContentWindow;
+
+namespace ContentWindow2
+{
+      public enum ExerciseStatus
+      {
+          NotStarted,
+          Started,
+          Compeleted,
+      }
+}
