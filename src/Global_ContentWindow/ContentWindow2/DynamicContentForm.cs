@@ -273,7 +273,7 @@ namespace ContentWindow2
         public void OpenContent(string file)
         {
             if (Directory.Exists(file))
-                file += "index.htm";
+                file = Path.Combine(file, "index.htm");
 
             m_sContentPath = file;
             DirectoryInfo dir = new DirectoryInfo(file);
