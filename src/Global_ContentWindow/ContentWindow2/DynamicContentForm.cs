@@ -277,15 +277,15 @@ namespace ContentWindow2
 
             m_sContentPath = file;
             DirectoryInfo dir = new DirectoryInfo(file);
-            string documentsPath1 = new Uri(dir.Parent.FullName + "\\").ToString();
-            Uri crosswordJavaScriptsUri_1 = new Uri(Path.GetDirectoryName(Application.ExecutablePath) + "\\Resources\\crossword_JS\\");
+            string documentsPath = new Uri(dir.Parent.FullName + "\\").ToString();
+            Uri crosswordScriptsUri = new Uri(Path.GetDirectoryName(Application.ExecutablePath) + "\\Resources\\crossword_JS\\");
 
             if (m_bLocked)
             {
-                documentsPath1 = documentsPath1 + "locked.htm";
+                documentsPath = documentsPath + "locked.htm";
             }
 
-            webBrowserMain.Navigate(crosswordJavaScriptsUri_1.ToString() + "crossword.htm?documents_path=" + documentsPath1);
+            webBrowserMain.Navigate(crosswordScriptsUri.ToString() + "crossword.htm?documents_path=" + documentsPath);
         }
         #endregion
 
