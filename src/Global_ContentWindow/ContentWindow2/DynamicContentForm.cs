@@ -163,11 +163,11 @@ namespace ContentWindow2
             }
         }
 
-        void event_LessonProgressInfo(string lession)
+        void event_LessonProgressInfo(string lessonInfo)
         {
             if (eLessonProgressInfo != null)
             {
-                eLessonProgressInfo(lession);
+                eLessonProgressInfo(lessonInfo);
             }
         }
 
@@ -195,11 +195,11 @@ namespace ContentWindow2
             }
         }
 
-        void event_SetVoiceInsert(bool @operator)
+        void event_SetVoiceInsert(bool enabled)
         {
             if (eSetVoiceInsert != null)
             {
-                eSetVoiceInsert(@operator);
+                eSetVoiceInsert(enabled);
             }
         }
 
