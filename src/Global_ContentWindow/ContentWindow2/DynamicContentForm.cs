@@ -24,7 +24,7 @@ namespace ContentWindow2
         private string studentName = String.Empty;
 
         public DynamicContentForm(
-            string jsonFilePath, 
+            string contentPath, 
             string productName, 
             string productVersion,
             string closeQueryText,
@@ -37,7 +37,7 @@ namespace ContentWindow2
             m_DockHelper.FillToRight(true);
 
             m_bLocked = locked;
-            m_sContentPath = jsonFilePath;
+            m_sContentPath = contentPath;
             m_sProductName = productName;
             m_sProductVersion = productVersion;
             if ((closeQueryText != null)&&(closeQueryText != string.Empty))
