@@ -43,7 +43,7 @@ namespace ContentWindow2
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.DynamicContentForm_FormClosing);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.DynamicContentForm_FormClosed);
             this.Load += new System.EventHandler(this.AttachJS);
-            this.LocationChanged += new System.EventHandler(this.event__WindowMoved);
+            this.LocationChanged += new System.EventHandler(this.event_WindowMoved);
             this.ResumeLayout(false);
         }
 

@@ -311,7 +311,7 @@ namespace ContentWindow2
         #endregion
 
         #region web browser events handlers
-        private void event__WindowMoved(object sender, EventArgs e)
+        private void event_WindowMoved(object sender, EventArgs e)
         {
             if (m_Initializing)
             {
