@@ -251,21 +251,21 @@ namespace ContentWindow2
         public void OpenExternalLink(string url, int mode)
         {
             string appPath = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + @"\temp\";
-            string tempPath = GetPathInside(new FileInfo(_filePath).DirectoryName, url);
+            string linkPath = GetPathInside(new FileInfo(_filePath).DirectoryName, url);
             string tempFolderPath = new FileInfo(_filePath).DirectoryName + @"\temp\";
 
             CopyDirectory(appPath, tempFolderPath, true);
 
-            if (tempPath == null)
+            if (linkPath == null)
                 return;
 
             switch (mode)
             {
                 case 0:
-                    Process.Start(tempPath);
+                    Process.Start(linkPath);
                     break;
                 case 1:
-                    Process.Start("iexplore.exe", "\"" + tempPath.Replace("\"", string.Empty) + "\"");
+                    Process.Start("iexplore.exe", "\"" + linkPath.Replace("\"", string.Empty) + "\"");
                     break;
                 default:
                     break;
